@@ -1,0 +1,3 @@
+public enum BilliardPocketLocation {
+	HEAD_LEFT,CENTER_LEFT,REAR_LEFT,HEAD_RIGHT,CENTER_RIGHT,REAR_RIGHT
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+using System.Collections;
+
+public class sstart : MonoBehaviour {		
+		
+	void Start()
+	{
+		GoogleMobileAd.LoadInterstitialAd();
+	}
+	public void bssstart(string Button)
+		{
+		if(GoogleMobileAd.IsInterstitialReady)
+			GoogleMobileAd.ShowInterstitialAd();
+		StartCoroutine(InvokeOnClick()) ;
+		Application.LoadLevel(Button);		
+			
+		}
+    IEnumerator InvokeOnClick()
+ 	{
+      yield return new WaitForSeconds( 7.1f );
+ 	}
+}
