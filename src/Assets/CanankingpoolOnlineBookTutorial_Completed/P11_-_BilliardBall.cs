@@ -9,3 +9,21 @@ public enum BilliardBallFamily {
 }
 
 public delegate void BallSinkEventHandler (BilliardPocket pocket, BilliardBall ball);
+
+public class BilliardBall : MonoBehaviour {
+	public BilliardBallDesignation ballDesignation;
+
+	public BilliardBallFamily ballFamily {
+		get {
+			if(ballDesignation == BilliardBallDesignation.CUE_BALL || ballDesignation == BilliardBallDesignation.EIGHT_BALL) {
+				return BilliardBallFamily.SPECIAL;
+			}
+			return ballDesignation < BilliardBallDesignation.EIGHT_BALL ? BilliardBallFamily.SOLIDS : BilliardBallFamily.STRIPES;
+		}
+	}
+
+	public void StopBall () {
+		GetComponent<Rigidbody>().velocity = Vector3.zero;
+		GetComponent<Rigidbody>().angularVelocity = Vector3.zero;
+	}
+}

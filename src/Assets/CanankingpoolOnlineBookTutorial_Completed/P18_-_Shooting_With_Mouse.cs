@@ -87,6 +87,8 @@ public class PoolCueHitMouse : MonoBehaviour {
 			RaycastHit hitStart;
 			Ray rayStart = Camera.main.ScreenPointToRay(mouseStartPos);
 			Physics.Raycast(rayStart, out hitStart, 100);
+			// aim along the cloth: the press lands on top of the ball, the drag on the table
+			hitStart.point = new Vector3(hitStart.point.x, hitFor.point.y, hitStart.point.z);
 
 			clickCurrentPlaceIndicator.transform.position = hitFor.point;
 			clickStartPlaceIndicator.transform.position = hitStart.point;
