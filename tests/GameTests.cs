@@ -27,18 +27,20 @@ public class GameTests {
         Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(x, 0, z));
     }
 
-    static void Click(float x, float z) {
+    static void Press(float x, float z) {
         Mouse(x, z);
         Input.mouseHeld = true;
         Frames(1);
+    }
+
+    static void Click(float x, float z) {
+        Press(x, z);
         Input.mouseHeld = false;
         Frames(2);
     }
 
     static void Drag(float x1, float z1, float x2, float z2, params KeyCode[] keys) {
-        Mouse(x1, z1);
-        Input.mouseHeld = true;
-        Frames(1);
+        Press(x1, z1);
         Mouse(x2, z2);
         Frames(1);
         Input.keys.UnionWith(keys);
@@ -47,7 +49,7 @@ public class GameTests {
         Input.keys.Clear();
     }
 
-    // a slow shot, during which the given balls roll into the rear left pocket, judged once the table is at rest
+    // a slow shot, the given balls rolled into the rear left pocket, judged at rest
     static void Shot(BilliardGameController game, params Ball[] sunk) {
         game.cueBall.TakeShotAuto(new Vector3(0, 0, -10));
         foreach (Ball designation in sunk) {
@@ -113,7 +115,7 @@ public class GameTests {
         Transform cueBall = game.cueBall.transform;
         Mouse(0, 0.6f);
         Frames(1);
-        Assert.Equal((-0.7f, 0.5f), ((float)Math.Round(cueBall.position.x, 3), (float)Math.Round(cueBall.position.z, 3)));
+        Assert.Equal(new Vector3(-0.7f, cueBall.position.y, 0.5f), cueBall.position);
         Click(-0.9f, 0.2f);
         Assert.Equal(Phase.BREAK_SHOT, game.phase);
         Assert.Equal(new Vector3(-0.9f, Scenes.ballRadius, 0.2f), cueBall.position);
@@ -141,7 +143,7 @@ public class GameTests {
         Drag(-0.9f, 0, -0.95f, 0, KeyCode.N, KeyCode.G);
         Rigidbody body = game.cueBall.GetComponent<Rigidbody>();
         Assert.Equal(Phase.BALLS_ROLLING_FOR_BREAK, game.phase);
-        Assert.InRange(body.velocity.x, 0.95f * 3 * 100 * 0.5f * Time.fixedDeltaTime, 3 * 100 * 0.5f * Time.fixedDeltaTime);
+        Assert.InRange(body.velocity.x, 2.9f, 3); // 3 x 100 x half the drag, for a step
         Assert.Equal(0, body.velocity.z, 3);
         Assert.NotEqual(Vector3.zero, body.angularVelocity);
     }
@@ -151,9 +153,7 @@ public class GameTests {
         BilliardGameController game = Load();
         VisualizeBallPath path = game.cueBall.GetComponent<VisualizeBallPath>();
         Click(-0.9f, 0);
-        Mouse(-0.9f, 0);
-        Input.mouseHeld = true;
-        Frames(1);
+        Press(-0.9f, 0);
         Mouse(-1.0f, 0);
         Frames(1);
         Assert.Equal(0.635f - 2 * Scenes.ballRadius, path.ghost.transform.position.x, 3);
@@ -161,7 +161,8 @@ public class GameTests {
         Assert.True(path.hitBallPathRenderer.points[1].x > path.hitBallPathRenderer.points[0].x);
         Mouse(-0.95f, -0.2f);
         Frames(1);
-        Assert.Equal(new[] { 0.635f, -0.635f }, path.ballPathRenderer.points.Skip(1).Take(2).Select(p => (float)Math.Round(p.z + Math.Sign(p.z) * Scenes.ballRadius, 3)));
+        Assert.Equal(0.635f - Scenes.ballRadius, path.ballPathRenderer.points[1].z, 3);
+        Assert.Equal(Scenes.ballRadius - 0.635f, path.ballPathRenderer.points[2].z, 3);
     }
 
     [Fact]
