@@ -89,6 +89,7 @@ public class BilliardGameController : MonoBehaviour {
     }
 
     void BallSunk(BilliardPocket pocket, BilliardBall ball) {
+        ball.StopBall();
         ball.gameObject.SetActive(false);
         this.pottedThisShot.Add(ball);
         bool foul = ball.ballDesignation == BilliardBallDesignation.CUE_BALL;

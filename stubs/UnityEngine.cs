@@ -344,6 +344,8 @@ public static class Physics {
     public static Vector3 gravity = new Vector3(0, -9.81f, 0);
     const int substeps = 10;
     const float restitution = 0.9f, bounceThreshold = 0.2f, sleepSpeed = 0.05f;
+    // as Unity's contact offset: a ball rests just clear of what it leans on, so that casts from it still hit that
+    const float gap = 1e-4f;
 
     static IEnumerable<RaycastHit> Hits(Ray ray, float radius, float maxDistance) {
         foreach (Collider c in Object.FindObjectsOfType<Collider>()) {
@@ -380,14 +382,15 @@ public static class Physics {
                 float r = b.GetComponent<SphereCollider>().radius;
                 foreach (Collider c in statics.Where(c => !c.isTrigger)) {
                     Vector3 p = b.transform.position, touch = c.ClosestPointOnBounds(p), normal = (p - touch).normalized;
+                    float distance = (p - touch).magnitude;
                     if (normal == Vector3.zero) {
                         // centre inside: out through the top
                         normal = Vector3.up;
                         touch.y = c.bounds.max.y;
-                    } else if ((p - touch).magnitude >= r) {
+                    } else if (distance >= r + 2 * gap) {
                         continue;
                     }
-                    b.transform.position = touch + normal * r;
+                    b.transform.position = touch + normal * Math.Max(distance, r + gap);
                     float vn = Vector3.Dot(b.velocity, normal);
                     if (vn < 0) b.velocity -= normal * vn * (vn < -bounceThreshold ? 1 + restitution : 1);
                 }

@@ -118,7 +118,8 @@ public class GameTests {
         Assert.Equal(new Vector3(-0.7f, cueBall.position.y, 0.5f), cueBall.position);
         Click(-0.9f, 0.2f);
         Assert.Equal(Phase.BREAK_SHOT, game.phase);
-        Assert.Equal(new Vector3(-0.9f, Scenes.ballRadius, 0.2f), cueBall.position);
+        Assert.Equal(new Vector3(-0.9f, cueBall.position.y, 0.2f), cueBall.position);
+        Assert.InRange(cueBall.position.y, Scenes.ballRadius, Scenes.ballRadius + 0.001f);
         Mouse(-0.8f, 0.2f);
         Frames(1);
         Assert.False(game.cueBall.GetComponent<VisualizeBallPath>().visualizing);
