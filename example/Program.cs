@@ -54,8 +54,7 @@ void MoveMouse(string[] word, int at) {
 // frames until a human must place or shoot, or the game is over
 void RunUntilPlayerActs() {
     for (int frame = 0; frame < 100000; frame++) {
-        Frame();
-        BilliardGameController game = Object.FindObjectOfType<BilliardGameController>();
+        BilliardGameController game = Frame();
         if (game == null || game.phase == BilliardGamePhase.GAME_COMPETE) return;
         bool human = !game.cpuPlayers.Contains(game.currentlyPlaying);
         if (human && (game.phase == BilliardGamePhase.BREAK_SHOT || game.phase == BilliardGamePhase.SHOOTING
@@ -63,7 +62,7 @@ void RunUntilPlayerActs() {
     }
 }
 
-void Frame() {
+BilliardGameController Frame() {
     Application.Frame();
     foreach (Text text in Object.FindObjectsOfType<Text>().Where(t => shown.GetValueOrDefault(t, "") != t.text)) {
         shown[text] = text.text;
@@ -74,6 +73,7 @@ void Frame() {
         string table = "table: " + string.Join(", ", game.balls.Where(b => b.gameObject.activeSelf).Select(b => b.name + " " + OnScreen(b.transform.position)));
         if (table != tableShown) Console.WriteLine(tableShown = table);
     }
+    return game;
 }
 
 void PrintAimPreview() {
