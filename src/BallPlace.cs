@@ -60,7 +60,7 @@ public class BallPlace : MonoBehaviour {
             ballBeingPlaced.SetActive(true);
 
             var all = Physics.RaycastAll(Camera.main.ScreenPointToRay(Input.mousePosition), 100f);
-            Vector3 targetPos = Vector3.zero;
+            Vector3 targetPos = placeBallOKBreakPlane.GetComponent<Collider>().ClosestPointOnBounds(ballBeingPlaced.transform.position);
             foreach (RaycastHit hit in all) {
                 if (hit.collider.gameObject == clickHitTarget) {
                     targetPos = placeBallOKBreakPlane.GetComponent<Collider>().ClosestPointOnBounds(hit.point);

@@ -116,6 +116,9 @@ public class GameTests {
         Mouse(0, 0.6f);
         Frames(1);
         Assert.Equal(new Vector3(-0.7f, cueBall.position.y, 0.5f), cueBall.position);
+        Mouse(5, 0);
+        Frames(1);
+        Assert.Equal(new Vector3(-0.7f, cueBall.position.y, 0.5f), cueBall.position);
         Click(-0.9f, 0.2f);
         Assert.Equal(Phase.BREAK_SHOT, game.phase);
         Assert.Equal(new Vector3(-0.9f, cueBall.position.y, 0.2f), cueBall.position);
@@ -139,6 +142,9 @@ public class GameTests {
     public void DragShootsAgainstTheDragInProportionUnlessTooShort() {
         BilliardGameController game = Load();
         Click(-0.9f, 0);
+        game.cueBall.gameObject.components.RemoveAll(c => c is VisualizeBallPath);
+        Click(-0.9f, 0);
+        Click(-0.95f, 0);
         Drag(-0.9f, 0, -0.905f, 0);
         Assert.Equal(Phase.BREAK_SHOT, game.phase);
         Drag(-0.9f, 0, -0.95f, 0, KeyCode.N, KeyCode.G);

@@ -74,7 +74,7 @@ public class PoolCueHitMouse : MonoBehaviour {
 		// while mouse button down, re-track where the end position determined by the mouse is
 		if(dragging) {
 			// temporarily lock out dragging if we have a frozen shot or fake-placed the mouse
-			if(mouseStartPos == Input.mousePosition) {
+			if(mouseStartPos == Input.mousePosition && !Input.GetMouseButtonUp(0)) {
 				return;
 			}
 			if(frozenForAnalysis) {
@@ -147,7 +147,9 @@ public class PoolCueHitMouse : MonoBehaviour {
 				GetComponent<Rigidbody>().maxAngularVelocity = 10000;
 				// stop dragging and hide ghost
 				dragging = false;
-				GetComponent<VisualizeBallPath>().visualizing = false;
+				if(GetComponent<VisualizeBallPath>()) {
+					GetComponent<VisualizeBallPath>().visualizing = false;
+				}
 				cue.transform.position = transform.position + ballenterToTip;
 
 				// reset indicators
