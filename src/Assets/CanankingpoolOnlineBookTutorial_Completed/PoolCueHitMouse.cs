@@ -106,10 +106,10 @@ public class PoolCueHitMouse : MonoBehaviour {
 				GetComponent<VisualizeBallPath>().forceDirection = forceDirection.normalized;
 				GetComponent<VisualizeBallPath>().visualizing = true;
 			}
-			var ballenterToTip = Vector3.Normalize(forceDirection) * cueBallRadius;
+			var ballCenterToTip = Vector3.Normalize(forceDirection) * cueBallRadius;
 			// move cue
 			var distanceFromBall =0.1f;
-			cue.transform.position = transform.position + ballenterToTip + drag * forceDirection.normalized * distanceFromBall;
+			cue.transform.position = transform.position + ballCenterToTip + drag * forceDirection.normalized * distanceFromBall;
 			cue.transform.LookAt(transform.position);
 			// released mouse button? stop dragging and then try to hit the ball
 			if(Input.GetMouseButtonUp(0)) {
@@ -150,7 +150,7 @@ public class PoolCueHitMouse : MonoBehaviour {
 				if(GetComponent<VisualizeBallPath>()) {
 					GetComponent<VisualizeBallPath>().visualizing = false;
 				}
-				cue.transform.position = transform.position + ballenterToTip;
+				cue.transform.position = transform.position + ballCenterToTip;
 
 				// reset indicators
 				clickCurrentPlaceIndicator.transform.position = Vector3.left * 100;

@@ -4,7 +4,7 @@ public class TriangleBallArrange : MonoBehaviour {
 
 	public GameObject[] balls;
 	public float arrangementAngle;
-	float ballRadius=0.065f;
+	float ballDiameter=0.065f;
 	public bool randomizeOrientation=true;
 
 	public void ArrangeBalls(Vector3 startPosition, float angle)
@@ -16,8 +16,8 @@ public class TriangleBallArrange : MonoBehaviour {
 			var ball = balls[i];
 
 			// derived from solving a system of 3 equations and 3 vars
-			var z = row * ballRadius - (ballRadius/2) * col;
-			var x = col * ballRadius;
+			var z = row * ballDiameter - (ballDiameter/2) * col;
+			var x = col * ballDiameter;
 			ball.transform.position = startPosition +
 				new Vector3(x,0,z);
 			ball.transform.RotateAround(startPosition,Vector3.up,arrangementAngle);

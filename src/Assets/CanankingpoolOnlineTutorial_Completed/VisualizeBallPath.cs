@@ -9,7 +9,7 @@ public class VisualizeBallPath : MonoBehaviour {
 
 	// 3d line to show player the full expected ball path
 	public LineRenderer ballPathRenderer;
-	// 3d coosmetic target line to show which ball the shooter will hit
+	// 3d cosmetic target line to show which ball the shooter will hit
 	public LineRenderer hitBallPathRenderer;
 
 	// how many bounces to run through the physics sim

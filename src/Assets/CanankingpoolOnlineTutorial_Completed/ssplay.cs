@@ -3,9 +3,9 @@ using UnityEngine;
 public class ssplay : MonoBehaviour {		
 		
 	
-	public void bssstart(string Button)
+	public void bssstart(string sceneName)
 		{
-		Application.LoadLevel(Button);		
+		Application.LoadLevel(sceneName);		
 			
 		}
 }

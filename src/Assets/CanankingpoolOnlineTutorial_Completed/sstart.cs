@@ -7,12 +7,12 @@ public class sstart : MonoBehaviour {
 	{
 		GoogleMobileAd.LoadInterstitialAd();
 	}
-	public void bssstart(string Button)
+	public void bssstart(string sceneName)
 		{
 		if(GoogleMobileAd.IsInterstitialReady)
 			GoogleMobileAd.ShowInterstitialAd();
 		StartCoroutine(InvokeOnClick()) ;
-		Application.LoadLevel(Button);		
+		Application.LoadLevel(sceneName);		
 			
 		}
     IEnumerator InvokeOnClick()
