@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 public class BallPlace : MonoBehaviour {
     public GameObject clickHitTarget;
@@ -53,8 +52,6 @@ public class BallPlace : MonoBehaviour {
 
     void Update() {
         if (ballsCurrentlyBeingPlaced.Count > 0 && !controlledByCPU) {
-            BilliardBall[] balls = GetComponent<BilliardGameController>().balls;
-
             GameObject ballBeingPlaced = ballsCurrentlyBeingPlaced[0].gameObject;
             ballBeingPlaced.GetComponent<SphereCollider>().isTrigger = true;
             ballBeingPlaced.SetActive(true);

@@ -56,12 +56,12 @@ class BilliardAIBasic : IBilliardAI {
                         RaycastHit toPocket;
                         Physics.SphereCast(fromTargetBall, radiusOfBall, out toPocket);
                         if (toPocket.collider && toPocket.collider.gameObject.GetComponent<BilliardPocket>()) {
-                            Debug.DrawRay(targetBall.transform.position, directionFromCueBallToTargetBall.normalized * toPocket.distance, UnityEngine.Color.white, 1f);
+                            Debug.DrawRay(targetBall.transform.position, directionFromCueBallToTargetBall.normalized * toPocket.distance, Color.white, 1f);
                             profile.didTargetHitPocket = true;
                             profile.targetPocket = toPocket.collider.gameObject.GetComponent<BilliardPocket>();
                         } else {
                             profile.didTargetHitPocket = false;
-                            Debug.DrawRay(targetBall.transform.position, directionFromCueBallToTargetBall.normalized * toPocket.distance, UnityEngine.Color.red, 1f);
+                            Debug.DrawRay(targetBall.transform.position, directionFromCueBallToTargetBall.normalized * toPocket.distance, Color.red, 1f);
                         }
                         profile.distanceFromTargetToHole = toPocket.distance;
                         profile.distanceFromCueballToTarget = fromMutatedRay.distance;
@@ -90,16 +90,13 @@ class BilliardAIBasic : IBilliardAI {
                 float breakShotMultiplier = 1.5f;
                 amount *= breakShotMultiplier;
             }
-            UnityEngine.Vector3 analyzedForceVector = profileResult.direction.normalized * amount;
-            ShotRecommendation rec2 = new ShotRecommendation(analyzedForceVector, profileResult);
-            return rec2;
+            Vector3 analyzedForceVector = profileResult.direction.normalized * amount;
+            return new ShotRecommendation(analyzedForceVector, profileResult);
         } else {
             Vector3 randomDirection = Quaternion.AngleAxis(UnityEngine.Random.Range(0, 360), Vector3.up) * Vector3.right;
-            float randomStrength = UnityEngine.Random.Range(50, 100); ;
+            float randomStrength = UnityEngine.Random.Range(50, 100);
             Vector3 outVector = randomDirection * randomStrength;
-            ShotRecommendation rec = new ShotRecommendation(outVector, profileResult);
-
-            return rec;
+            return new ShotRecommendation(outVector, profileResult);
         }
     }
 

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 public class ShotTakeMetaAI {
     public float skillLevel;
     public BilliardBall[] ballsInPlay;
